@@ -190,8 +190,7 @@ public class PlayerController : MonoBehaviour
 
         // Recharge length in milliseconds; OnExhaustEnd fires once it elapses.
         var countdown = new Timer(sprintRechargeTime * 1000);
-        countdown.Elapsed += (object send, ElapsedEventArgs ee) => { OnExhaustEnd.Invoke(); return;  };
-        sprintExhaustFlag = false;
+        countdown.Elapsed += (object send, ElapsedEventArgs ee) => { sprintExhaustFlag = false; OnExhaustEnd.Invoke(); return;  };
         countdown.AutoReset = false;
         countdown.Enabled = true;
 

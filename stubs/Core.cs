@@ -9,6 +9,8 @@ public record struct Vector2(float x, float y)
     public float magnitude => MathF.Sqrt(sqrMagnitude);
     public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : default;
 
+    public override string ToString() => $"({x}, {y})";
+
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => a + b * -1;
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -19,6 +21,8 @@ public record struct Vector3(float x, float y, float z)
     public static Vector3 zero => default;
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
+
+    public override string ToString() => $"({x}, {y}, {z})";
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;

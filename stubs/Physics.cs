@@ -82,11 +82,7 @@ public static class Physics2D
     }
 }
 
-public struct Ray
-{
-    public Vector3 origin, direction;
-    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-}
+public record struct Ray(Vector3 origin, Vector3 direction);
 
 public struct RaycastHit
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.SceneManagement;
@@ -50,8 +49,7 @@ public class EngineTests
         var lamps = new[] { new GameObject("Lamp").AddComponent<Light2D>(), new GameObject("Lamp").AddComponent<Light2D>() };
         var first = new GameObject("Manager").AddComponent<LightManager>();
         Assert.Same(first, LightManager.Instance);
-        var lights = (List<Light2D>)typeof(LightManager).GetField("lights", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(first);
-        Assert.Equal(lamps, lights);
+        Assert.Equal(lamps, Level.Field<List<Light2D>>(first, "lights"));
 
         var second = new GameObject("Manager").AddComponent<LightManager>();
         Assert.False(second.SetInstance());
