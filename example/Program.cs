@@ -38,8 +38,9 @@ public class Level
         item.AddComponent<Light2D>();
         level.item = item.AddComponent<Item>();
         Set(level.item, "itemName", "Chalk");
-        Field<UnityEvent<Item>>(level.item, "onItemPickedUp").AddListener(level.player.OnItemPickup);
-        Field<UnityEvent<Item>>(level.item, "onItemPickedUp").AddListener(level.item.PickedUpHandler);
+        var pickedUp = Field<UnityEvent<Item>>(level.item, "onItemPickedUp");
+        pickedUp.AddListener(level.player.OnItemPickup);
+        pickedUp.AddListener(level.item.PickedUpHandler);
 
         var student = Collide(Place("Student", 6, 0), 1, true);
         student.AddComponent<AudioSource>();

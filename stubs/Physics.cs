@@ -70,15 +70,14 @@ public static class Physics2D
                 if ((a.isTrigger || b.isTrigger) && (Centre(a) - Centre(b)).magnitude < a.radius + b.radius) { now.Add((a, b)); }
             }
         }
-        foreach (var (a, b) in now.Except(touching)) { Tell("OnTriggerEnter2D", a, b); }
-        foreach (var (a, b) in touching.Except(now)) { Tell("OnTriggerExit2D", a, b); }
+        foreach (var (a, b) in now.Except(touching)) { Tell("OnTriggerEnter2D", a, b); Tell("OnTriggerEnter2D", b, a); }
+        foreach (var (a, b) in touching.Except(now)) { Tell("OnTriggerExit2D", a, b); Tell("OnTriggerExit2D", b, a); }
         touching = now;
     }
 
-    static void Tell(string message, Collider2D a, Collider2D b)
+    static void Tell(string message, Collider2D to, Collider2D other)
     {
-        foreach (var behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToArray()) { behaviour.Send(message, b); }
-        foreach (var behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToArray()) { behaviour.Send(message, a); }
+        foreach (var behaviour in to.gameObject.components.OfType<MonoBehaviour>().ToArray()) { behaviour.Send(message, other); }
     }
 }
 
