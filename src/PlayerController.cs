@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -68,6 +69,8 @@ public class PlayerController : MonoBehaviour
     private Timer sprintTimer;
     private bool sprintFlag = false;
     private bool sprintExhaustFlag = false;
+    // Timers elapse on a worker thread; their handlers wait here for Update on the main thread.
+    private readonly ConcurrentQueue<System.Action> mainThreadCalls = new ConcurrentQueue<System.Action>();
 
     //anim
     private Animator animator;
@@ -89,6 +92,7 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
+        while (mainThreadCalls.TryDequeue(out var call)) { call(); }
         UpdateAnimations();
     }
 
@@ -133,7 +137,7 @@ public class PlayerController : MonoBehaviour
         {
             // System.Timers.Timer takes milliseconds. Example: maxSprintTime 10 gives 10000 ms.
             sprintTimer = new Timer(maxSprintTime * 1000);
-            sprintTimer.Elapsed += OnSprintExhaust;
+            sprintTimer.Elapsed += (object sender, ElapsedEventArgs e) => mainThreadCalls.Enqueue(() => OnSprintExhaust(sender, e));
             // Fires once, so sprint runs out a single time per activation.
             sprintTimer.AutoReset = false;
             sprintTimer.Enabled = true;
@@ -182,6 +186,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void OnSprintExhaust(object sender, ElapsedEventArgs e) 
     {
+        // A sprint that was ended by hand before this ran is no longer the one timed here.
+        if (sender != sprintTimer) { return; }
         sprintFlag = false;
         sprintTimer.Enabled = false;
         sprintTimer = null;
@@ -190,7 +196,7 @@ public class PlayerController : MonoBehaviour
 
         // Recharge length in milliseconds; OnExhaustEnd fires once it elapses.
         var countdown = new Timer(sprintRechargeTime * 1000);
-        countdown.Elapsed += (object send, ElapsedEventArgs ee) => { sprintExhaustFlag = false; OnExhaustEnd.Invoke(); return;  };
+        countdown.Elapsed += (object send, ElapsedEventArgs ee) => mainThreadCalls.Enqueue(() => { sprintExhaustFlag = false; OnExhaustEnd.Invoke(); });
         countdown.AutoReset = false;
         countdown.Enabled = true;
 

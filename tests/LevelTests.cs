@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
@@ -35,24 +36,29 @@ public class LevelTests
         var level = Load();
         Level.Set(level.player, "maxSprintTime", 0.5f);
         Level.Set(level.player, "sprintRechargeTime", 1f);
-        var exhausted = new ManualResetEventSlim();
-        var recharged = new ManualResetEventSlim();
-        Level.Field<UnityEvent>(level.player, "OnExhaustStart").AddListener(exhausted.Set);
-        Level.Field<UnityEvent>(level.player, "OnExhaustEnd").AddListener(recharged.Set);
+        int exhaustedOn = 0, rechargedOn = 0;
+        Level.Field<UnityEvent>(level.player, "OnExhaustStart").AddListener(() => exhaustedOn = Environment.CurrentManagedThreadId);
+        Level.Field<UnityEvent>(level.player, "OnExhaustEnd").AddListener(() => rechargedOn = Environment.CurrentManagedThreadId);
         float Step()
         {
             float before = level.player.transform.position.x;
             level.Walk(1, 0, 0.02f);
             return level.player.transform.position.x - before;
         }
+        // Runs still frames until the listener has run, and gives the thread that it ran on.
+        int Until(Func<int> ranOn)
+        {
+            for (int i = 0; i < 500 && ranOn() == 0; i++) { Thread.Sleep(10); level.Walk(0, 0, 0.02f); }
+            return ranOn();
+        }
 
         level.Sprint();
         Assert.Equal(0.16f, Step(), 4);
-        Assert.True(exhausted.Wait(5000));
+        Assert.Equal(Environment.CurrentManagedThreadId, Until(() => exhaustedOn));
         Assert.Equal(0.08f, Step(), 4);
         level.Sprint();
         Assert.Equal(0.08f, Step(), 4);
-        Assert.True(recharged.Wait(5000));
+        Assert.Equal(Environment.CurrentManagedThreadId, Until(() => rechargedOn));
         level.Sprint(performed: false);
         Assert.Equal(0.08f, Step(), 4);
         level.Sprint();
