@@ -34,7 +34,7 @@ public class OurLight : MonoBehaviour
     /// <summary>
     /// Drops z so 2D raycasts can start from the light's centre.
     /// </summary>
-    Vector2 V2Position { get { return new Vector2(this.transform.position.x, this.transform.transform.position.y); } }
+    Vector2 V2Position { get { return new Vector2(this.transform.position.x, this.transform.position.y); } }
 
     private float blinkCountdown;
     private float defaultIntensity;
@@ -152,7 +152,7 @@ public class OurLight : MonoBehaviour
     /// </summary>
     private bool CanTeacherSeePlayer(Collider2D collider, out Teacher teacher)
     {
-        Vector2 teacherPosition = new Vector2(collider.transform.position.x, collider.transform.transform.position.y);
+        Vector2 teacherPosition = new Vector2(collider.transform.position.x, collider.transform.position.y);
 
         // Throws if no object is tagged "Player" or it has no CircleCollider2D.
         CircleCollider2D player = GameObject.FindGameObjectWithTag("Player").GetComponent<CircleCollider2D>();

@@ -243,7 +243,7 @@ public class PlayerController : MonoBehaviour
             if (lastDirection == AnimStates.Right) { return; } //looks at last direction to finalize animation on
             animator.SetTrigger("WalkRight");
             lastDirection = AnimStates.Right;
-            sprite.flipX = true; ;//flips sprite for right direction
+            sprite.flipX = true; //flips sprite for right direction
         }
         else if (inputVector.x < 0)
         {
