@@ -59,11 +59,11 @@ public class OurLight : MonoBehaviour
         if (isBlinkOn)
         {
             _light.intensity = defaultIntensity;
-            Teacher s = null;
+            Teacher teacher = null;
             // Do a raycast from this light to each teacher in the list.
-            if (CanAnyTeacherSeePlayer(out s)) 
+            if (CanAnyTeacherSeePlayer(out teacher)) 
             {
-                OnPlayerSpottedByTeacher?.Invoke(s); 
+                OnPlayerSpottedByTeacher?.Invoke(teacher); 
             }
             
         }
