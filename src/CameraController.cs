@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty behaviour; the class name differs from the file name, which Unity needs to match to attach
-/// the script.
+/// Empty behaviour.
 /// </summary>
 public class CameraController : MonoBehaviour
 {
